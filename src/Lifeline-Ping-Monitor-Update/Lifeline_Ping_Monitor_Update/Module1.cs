@@ -1,0 +1,184 @@
+namespace Lifeline_Ping_Monitor_Update
+{
+    using System;
+    using System.Diagnostics;
+    using System.IO;
+    using System.Threading;
+    using ICSharpCode.SharpZipLib.Zip;
+    using Microsoft.VisualBasic;
+    using Microsoft.VisualBasic.CompilerServices;
+
+
+    [StandardModule]
+    internal sealed class Module1
+    {
+
+        private static string[] Args = Environment.GetCommandLineArgs();
+
+        public static System.Threading.Thread oOutputThread;
+
+        [STAThread]
+        public static void Main()
+        {
+            try
+            {
+                string strProcessToKill = "Lifeline Ping Monitor";
+                killProcess(ref strProcessToKill);
+            }
+            catch (Exception exception1)
+            {
+                ProjectData.SetProjectError(exception1);
+                Console.WriteLine(Information.Err().GetException().Message);
+                ProjectData.ClearProjectError();
+            }
+
+            try
+            {
+                if (Conversions.ToBoolean(IsServiceInstalled("Lifeline Ping Monitor Service")))
+                {
+                    Process process1 = new Process();
+                    process1.StartInfo.FileName = (Environment.GetEnvironmentVariable("SystemRoot") + @"\Microsoft.NET\Framework\v2.0.50727\InstallUtil.exe");
+                    process1.StartInfo.Arguments = ("\"" + AppDomain.CurrentDomain.BaseDirectory + "Lifeline Ping Monitor Service.exe\" /u");
+                    process1.StartInfo.UseShellExecute = false;
+                    process1.StartInfo.CreateNoWindow = true;
+                    process1.StartInfo.RedirectStandardInput = false;
+                    process1.StartInfo.RedirectStandardOutput = true;
+                    process1.Start();
+                    StreamReader reader1 = process1.StandardOutput;
+                    process1.WaitForExit();
+                }
+            }
+            catch (Exception exception4)
+            {
+                ProjectData.SetProjectError(exception4);
+                ProjectData.ClearProjectError();
+            }
+            string strExtractTargetDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            FastZip new1 = new FastZip();
+            try
+            {
+                new1.ExtractZip((AppDomain.CurrentDomain.BaseDirectory + ("update cache/" + Args[1])) + ".zip", strExtractTargetDirectory, "");
+            }
+            catch (Exception exception2)
+            {
+                ProjectData.SetProjectError(exception2);
+                Console.WriteLine(Information.Err().GetException().Message);
+                ProjectData.ClearProjectError();
+            }
+
+            if ((Operators.CompareString(Args[2], "service", false) == 0))
+            {
+                InstallService();
+            }
+            else
+            {
+                try
+                {
+                    Process process1 = new Process();
+                    process1.StartInfo.FileName = (AppDomain.CurrentDomain.BaseDirectory + "Lifeline Ping Monitor.exe");
+                    process1.StartInfo.UseShellExecute = true;
+                    process1.StartInfo.CreateNoWindow = false;
+                    process1.StartInfo.RedirectStandardInput = false;
+                    process1.StartInfo.RedirectStandardOutput = false;
+                    process1.Start();
+                }
+                catch (Exception exception3)
+                {
+                    ProjectData.SetProjectError(exception3);
+                    Console.WriteLine(Information.Err().GetException().Message);
+                    ProjectData.ClearProjectError();
+                }
+            }
+
+            Process.GetCurrentProcess().Kill();
+        }
+
+        public static void killProcess(ref string strProcessToKill)
+        {
+            Process[] processArray = Process.GetProcesses();
+            int num2 = 0;
+            int num1 = processArray.GetUpperBound(0);
+            int num3 = num2;
+
+            while (num3 <= num1)
+            {
+                if ((Operators.CompareString(processArray[num3].ProcessName, strProcessToKill, false) == 0))
+                {
+                    processArray[num3].Kill();
+                }
+                checked { ++num3; }
+            }
+        }
+
+        private static void InstallService()
+        {
+            string text1 = "";
+
+            string endlining = System.Environment.NewLine;
+
+            try
+            {
+                Process process1 = new Process();
+
+
+                process1.StartInfo.FileName = (Environment.GetEnvironmentVariable("SystemRoot") + @"\Microsoft.NET\Framework\v2.0.50727\InstallUtil.exe");
+                process1.StartInfo.Arguments = ("\"" + AppDomain.CurrentDomain.BaseDirectory + "Lifeline Ping Monitor Service.exe\"");
+                process1.StartInfo.UseShellExecute = false;
+                process1.StartInfo.CreateNoWindow = true;
+                process1.StartInfo.RedirectStandardInput = false;
+                process1.StartInfo.RedirectStandardOutput = true;
+                process1.Start();
+                StreamReader reader1 = process1.StandardOutput;
+                process1.WaitForExit();
+            }
+            catch (Exception exception1)
+            {
+                ProjectData.SetProjectError(exception1);
+                ProjectData.ClearProjectError();
+            }
+            try
+            {
+                Process process2 = new Process();
+                process2.StartInfo.FileName = "net";
+                process2.StartInfo.Arguments = "start \"Lifeline Ping Monitor Service\"";
+                process2.StartInfo.UseShellExecute = false;
+                process2.StartInfo.CreateNoWindow = true;
+                process2.StartInfo.RedirectStandardInput = false;
+                process2.StartInfo.RedirectStandardOutput = true;
+                process2.Start();
+                StreamReader reader2 = process2.StandardOutput;
+                process2.WaitForExit();
+            }
+            catch (Exception exception2)
+            {
+                ProjectData.SetProjectError(exception2);
+                ProjectData.ClearProjectError();
+            }
+        }
+
+        public static object IsServiceInstalled(string ServiceName)
+        {
+            object ret_val;
+            try
+            {
+                string text1 = new System.ServiceProcess.ServiceController(ServiceName).DisplayName;
+                ret_val = true;
+            }
+            catch (Exception exception1)
+            {
+                ProjectData.SetProjectError(exception1);
+                Exception exception2 = exception1;
+                if ((Information.Err().Number == 5))
+                {
+                    ret_val = false;
+                }
+                else
+                {
+                    ret_val = true;
+                }
+                ProjectData.ClearProjectError();
+            }
+            return ret_val;
+        }
+    }
+}
