@@ -45,12 +45,14 @@ namespace Lifeline_Ping_Monitor_Update
                     process1.StartInfo.RedirectStandardOutput = true;
                     process1.Start();
                     StreamReader reader1 = process1.StandardOutput;
+                    reader1.ReadToEnd();
                     process1.WaitForExit();
                 }
             }
             catch (Exception exception4)
             {
                 ProjectData.SetProjectError(exception4);
+                Console.WriteLine(Information.Err().GetException().Message);
                 ProjectData.ClearProjectError();
             }
             string strExtractTargetDirectory = AppDomain.CurrentDomain.BaseDirectory;
@@ -105,6 +107,7 @@ namespace Lifeline_Ping_Monitor_Update
                 if ((Operators.CompareString(processArray[num3].ProcessName, strProcessToKill, false) == 0))
                 {
                     processArray[num3].Kill();
+                    processArray[num3].WaitForExit();
                 }
                 checked { ++num3; }
             }
@@ -129,11 +132,13 @@ namespace Lifeline_Ping_Monitor_Update
                 process1.StartInfo.RedirectStandardOutput = true;
                 process1.Start();
                 StreamReader reader1 = process1.StandardOutput;
+                reader1.ReadToEnd();
                 process1.WaitForExit();
             }
             catch (Exception exception1)
             {
                 ProjectData.SetProjectError(exception1);
+                Console.WriteLine(Information.Err().GetException().Message);
                 ProjectData.ClearProjectError();
             }
             try
