@@ -56,10 +56,10 @@ namespace Lifeline_Ping_Monitor_Update
                 ProjectData.ClearProjectError();
             }
             string strExtractTargetDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            FastZip new1 = new FastZip();
+            FastZip fastZip = new FastZip();
             try
             {
-                new1.ExtractZip((AppDomain.CurrentDomain.BaseDirectory + ("update cache/" + Args[1])) + ".zip", strExtractTargetDirectory, "");
+                fastZip.ExtractZip((AppDomain.CurrentDomain.BaseDirectory + ("update cache/" + Args[1])) + ".zip", strExtractTargetDirectory, "");
             }
             catch (Exception exception2)
             {
@@ -98,18 +98,17 @@ namespace Lifeline_Ping_Monitor_Update
         public static void killProcess(ref string strProcessToKill)
         {
             Process[] processArray = Process.GetProcesses();
-            int num2 = 0;
-            int num1 = processArray.GetUpperBound(0);
-            int num3 = num2;
+            int lastIndex = processArray.GetUpperBound(0);
+            int index = 0;
 
-            while (num3 <= num1)
+            while (index <= lastIndex)
             {
-                if ((Operators.CompareString(processArray[num3].ProcessName, strProcessToKill, false) == 0))
+                if ((Operators.CompareString(processArray[index].ProcessName, strProcessToKill, false) == 0))
                 {
-                    processArray[num3].Kill();
-                    processArray[num3].WaitForExit();
+                    processArray[index].Kill();
+                    processArray[index].WaitForExit();
                 }
-                checked { ++num3; }
+                checked { ++index; }
             }
         }
 
