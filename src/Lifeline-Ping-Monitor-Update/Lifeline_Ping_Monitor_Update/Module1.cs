@@ -2,7 +2,6 @@ namespace Lifeline_Ping_Monitor_Update
 {
     using System;
     using System.Diagnostics;
-    using System.IO;
     using System.Threading;
     using ICSharpCode.SharpZipLib.Zip;
     using Microsoft.VisualBasic;
@@ -44,8 +43,7 @@ namespace Lifeline_Ping_Monitor_Update
                     process1.StartInfo.RedirectStandardInput = false;
                     process1.StartInfo.RedirectStandardOutput = true;
                     process1.Start();
-                    StreamReader reader1 = process1.StandardOutput;
-                    reader1.ReadToEnd();
+                    process1.StandardOutput.ReadToEnd();
                     process1.WaitForExit();
                 }
             }
@@ -114,10 +112,6 @@ namespace Lifeline_Ping_Monitor_Update
 
         private static void InstallService()
         {
-            string text1 = "";
-
-            string endlining = System.Environment.NewLine;
-
             try
             {
                 Process process1 = new Process();
@@ -130,8 +124,7 @@ namespace Lifeline_Ping_Monitor_Update
                 process1.StartInfo.RedirectStandardInput = false;
                 process1.StartInfo.RedirectStandardOutput = true;
                 process1.Start();
-                StreamReader reader1 = process1.StandardOutput;
-                reader1.ReadToEnd();
+                process1.StandardOutput.ReadToEnd();
                 process1.WaitForExit();
             }
             catch (Exception exception1)
@@ -150,7 +143,6 @@ namespace Lifeline_Ping_Monitor_Update
                 process2.StartInfo.RedirectStandardInput = false;
                 process2.StartInfo.RedirectStandardOutput = true;
                 process2.Start();
-                StreamReader reader2 = process2.StandardOutput;
                 process2.WaitForExit();
             }
             catch (Exception exception2)
@@ -165,13 +157,12 @@ namespace Lifeline_Ping_Monitor_Update
             object ret_val;
             try
             {
-                string text1 = new System.ServiceProcess.ServiceController(ServiceName).DisplayName;
+                _ = new System.ServiceProcess.ServiceController(ServiceName).DisplayName;
                 ret_val = true;
             }
             catch (Exception exception1)
             {
                 ProjectData.SetProjectError(exception1);
-                Exception exception2 = exception1;
                 if ((Information.Err().Number == 5))
                 {
                     ret_val = false;
