@@ -24,9 +24,9 @@ namespace Lifeline_Ping_Monitor_Update
                 string strProcessToKill = "Lifeline Ping Monitor";
                 killProcess(ref strProcessToKill);
             }
-            catch (Exception exception1)
+            catch (Exception exception)
             {
-                ProjectData.SetProjectError(exception1);
+                ProjectData.SetProjectError(exception);
                 Console.WriteLine(Information.Err().GetException().Message);
                 ProjectData.ClearProjectError();
             }
@@ -47,9 +47,9 @@ namespace Lifeline_Ping_Monitor_Update
                     process1.WaitForExit();
                 }
             }
-            catch (Exception exception4)
+            catch (Exception exception)
             {
-                ProjectData.SetProjectError(exception4);
+                ProjectData.SetProjectError(exception);
                 Console.WriteLine(Information.Err().GetException().Message);
                 ProjectData.ClearProjectError();
             }
@@ -59,9 +59,9 @@ namespace Lifeline_Ping_Monitor_Update
             {
                 fastZip.ExtractZip((AppDomain.CurrentDomain.BaseDirectory + ("update cache/" + Args[1])) + ".zip", strExtractTargetDirectory, "");
             }
-            catch (Exception exception2)
+            catch (Exception exception)
             {
-                ProjectData.SetProjectError(exception2);
+                ProjectData.SetProjectError(exception);
                 Console.WriteLine(Information.Err().GetException().Message);
                 ProjectData.ClearProjectError();
             }
@@ -82,9 +82,9 @@ namespace Lifeline_Ping_Monitor_Update
                     process1.StartInfo.RedirectStandardOutput = false;
                     process1.Start();
                 }
-                catch (Exception exception3)
+                catch (Exception exception)
                 {
-                    ProjectData.SetProjectError(exception3);
+                    ProjectData.SetProjectError(exception);
                     Console.WriteLine(Information.Err().GetException().Message);
                     ProjectData.ClearProjectError();
                 }
@@ -127,9 +127,9 @@ namespace Lifeline_Ping_Monitor_Update
                 process1.StandardOutput.ReadToEnd();
                 process1.WaitForExit();
             }
-            catch (Exception exception1)
+            catch (Exception exception)
             {
-                ProjectData.SetProjectError(exception1);
+                ProjectData.SetProjectError(exception);
                 Console.WriteLine(Information.Err().GetException().Message);
                 ProjectData.ClearProjectError();
             }
@@ -145,9 +145,9 @@ namespace Lifeline_Ping_Monitor_Update
                 process2.Start();
                 process2.WaitForExit();
             }
-            catch (Exception exception2)
+            catch (Exception exception)
             {
-                ProjectData.SetProjectError(exception2);
+                ProjectData.SetProjectError(exception);
                 ProjectData.ClearProjectError();
             }
         }
@@ -160,9 +160,9 @@ namespace Lifeline_Ping_Monitor_Update
                 _ = new System.ServiceProcess.ServiceController(ServiceName).DisplayName;
                 ret_val = true;
             }
-            catch (Exception exception1)
+            catch (Exception exception)
             {
-                ProjectData.SetProjectError(exception1);
+                ProjectData.SetProjectError(exception);
                 if ((Information.Err().Number == 5))
                 {
                     ret_val = false;
