@@ -33,7 +33,7 @@ namespace Lifeline_Ping_Monitor_Update
 
             try
             {
-                if (Conversions.ToBoolean(IsServiceInstalled("Lifeline Ping Monitor Service")))
+                if (IsServiceInstalled("Lifeline Ping Monitor Service"))
                 {
                     Process process1 = new Process();
                     process1.StartInfo.FileName = (Environment.GetEnvironmentVariable("SystemRoot") + @"\Microsoft.NET\Framework\v2.0.50727\InstallUtil.exe");
@@ -152,9 +152,9 @@ namespace Lifeline_Ping_Monitor_Update
             }
         }
 
-        public static object IsServiceInstalled(string ServiceName)
+        public static bool IsServiceInstalled(string ServiceName)
         {
-            object ret_val;
+            bool ret_val;
             try
             {
                 _ = new System.ServiceProcess.ServiceController(ServiceName).DisplayName;
